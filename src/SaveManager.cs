@@ -1,0 +1,252 @@
+using UnityEngine;
+using System;
+using System.IO;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
+
+/// <summary>
+/// Holds the whole save as one byte array; properties read and write fixed offsets and nothing
+/// reaches disk until Save is called.
+/// </summary>
+public class SaveManager
+{
+	private static SaveManager m_Instance;
+
+	private byte[] m_Data;
+
+	private SaveManager()
+	{
+		Load ();
+	}
+	
+	public static SaveManager GetInstance()
+	{
+		if (m_Instance == null) 
+		{
+			m_Instance = new SaveManager();
+		}
+		
+		return m_Instance;
+	}
+
+	/// <summary>
+	/// Restricts deserialization to a plain byte array, so a save file naming any other type fails
+	/// with SerializationException instead of building it.
+	/// </summary>
+	private sealed class SaveDataBinder : SerializationBinder
+	{
+		public override Type BindToType(string AssemblyName, string TypeName)
+		{
+			if(TypeName == typeof(byte[]).FullName)
+			{
+				return typeof(byte[]);
+			}
+
+			throw new SerializationException("Unexpected type in save file: " + TypeName);
+		}
+	}
+
+	private void Load()
+	{
+		if(File.Exists(Application.persistentDataPath + "/HexSearchSaveFile.sav"))
+		{
+			//we've got a save file. First, read it
+			byte[] SaveData;
+			BinaryFormatter Formatter = new BinaryFormatter();
+			Formatter.Binder = new SaveDataBinder();
+			
+			FileStream File = System.IO.File.Open(Application.persistentDataPath + "/HexSearchSaveFile.sav", FileMode.Open);
+			
+			SaveData = (byte[])Formatter.Deserialize(File);
+			
+			File.Close();
+
+			// The first four bytes hold the format number, big-endian; anything below 16 is
+			// widened into a zeroed 440-byte layout with its old bytes kept and the header set to
+			// 16.
+			if(FourBytesToUInt(SaveData[0],SaveData[1],SaveData[2],SaveData[3]) < 16)
+			{
+				//old save file
+				m_Data = new byte[440];
+				for(int Index = 0;Index < m_Data.Length;Index++)
+				{
+					m_Data[Index] = 0;
+				}
+				
+				// Copies only the overlap, so a short old file leaves the rest zeroed and a long
+				// one is cut at 440 bytes.
+				for(int Index = 0;Index < m_Data.Length && Index < SaveData.Length;Index++)
+				{
+					m_Data[Index] = SaveData[Index];
+				}
+
+				byte[] NewFileFormatBytes = UIntToFourBytes(16);
+				
+				for(int Index = 0;Index < 4;Index++)
+				{
+					m_Data[Index] = NewFileFormatBytes[Index];
+				}
+			}
+			else
+			{
+				m_Data = SaveData;
+			}
+
+			// World 0 is never valid, so a zero left by an old or partial file becomes world 1.
+			if(CurrentWorld == 0)
+			{
+				CurrentWorld = 1;
+			}
+		}
+		else
+		{
+			//no save file exists, create a default one
+
+			m_Data = new byte[440];
+
+			byte[] NewFileFormatBytes = UIntToFourBytes(16);
+			
+			for(int Index = 0;Index < 4;Index++)
+			{
+				m_Data[Index] = NewFileFormatBytes[Index];
+			}
+
+			// Sound and music start on and the grid starts off; offsets 4, 5 and 6 hold these
+			// settings.
+			m_Data[4] = 1;
+			m_Data[5] = 1;
+			m_Data[6] = 0;
+
+			LevelsCompleted = 0;
+			LevelsCompletedAtLastAdView = 0;
+
+			TutorialCompleted = false;
+
+			CurrentWorld = 1;
+
+			// Offset 11 is never set here, and the fresh array is already zero, so this loop
+			// changes nothing on a new file.
+			for(int Index = 15;Index < m_Data.Length;Index++)
+			{
+				m_Data[Index] = 0;
+			}
+
+			// A default file is written at once, so the next start takes the load path.
+			Save ();
+		}
+	}
+
+	public void Save()
+	{
+		BinaryFormatter Formatter = new BinaryFormatter();
+		
+		FileStream File = System.IO.File.Create(Application.persistentDataPath + "/HexSearchSaveFile.sav");
+		
+		Formatter.Serialize(File, m_Data);
+		
+		File.Close();
+
+		Debug.Log(Application.persistentDataPath + "/HexSearchSaveFile.sav");
+	}
+
+	public bool SoundOn
+	{
+		get{return m_Data[4] > 0;}
+		set{m_Data[4] = (byte)(value == false ? 0 : 1);}
+	}
+
+	public bool MusicOn
+	{
+		get{return m_Data[5] > 0;}
+		// Changing the setting also fades the music, and SoundManager's instance must already
+		// exist for this to work.
+		set{m_Data[5] = (byte)(value == false ? 0 : 1); SoundManager.GetInstance().SetMusicPlaying(value);}
+	}
+
+	public bool GridOnTop
+	{
+		get{return m_Data[6] > 0;}
+		set{m_Data[6] = (byte)(value == false ? 0 : 1);}
+	}
+
+	public ushort LevelsCompleted
+	{
+		get{return TwoBytesToUShort(m_Data[7],m_Data[8]);}
+		set{byte[] NewBytes = UShortToTwoBytes(value); m_Data[7] = NewBytes[0];m_Data[8] = NewBytes[1];}
+	}
+
+	public ushort LevelsCompletedAtLastAdView
+	{
+		get{return TwoBytesToUShort(m_Data[9],m_Data[10]);}
+		set{byte[] NewBytes = UShortToTwoBytes(value); m_Data[9] = NewBytes[0];m_Data[10] = NewBytes[1];}
+	}
+
+	public bool TutorialCompleted
+	{
+		get{return m_Data[12] > 0;}
+		set{m_Data[12] = (byte)(value == false ? 0 : 1);}
+	}
+
+	public ushort CurrentWorld
+	{
+		get{return TwoBytesToUShort(m_Data[13],m_Data[14]);}
+		set{byte[] NewBytes = UShortToTwoBytes(value); m_Data[13] = NewBytes[0];m_Data[14] = NewBytes[1];}
+	}
+
+	public ushort GetLevelProgress(int LevelNumber)
+	{
+		// Per-level progress takes two bytes from offset 32; level 5 is at bytes 42 and 43, and
+		// 440 bytes give levels 0 to 203.
+		int DataPosition = 32 + (LevelNumber * 2);
+
+		ushort LevelProgress = 0;
+		
+		// Reads past the end return 0, but SetLevelProgress has no such check and throws.
+		if(m_Data.Length > DataPosition + 1)
+		{
+			LevelProgress = TwoBytesToUShort(m_Data[DataPosition],m_Data[DataPosition + 1]);
+		}
+
+		return LevelProgress;
+	}
+
+	public void SetLevelProgress(int LevelNumber, ushort LevelProgress)
+	{
+		int DataPosition = 32 + (LevelNumber * 2);
+	
+		byte[] NewBytes = UShortToTwoBytes(LevelProgress); 
+		m_Data[DataPosition] = NewBytes[0];
+		m_Data[DataPosition + 1] = NewBytes[1];
+	}
+
+	public byte[] UShortToTwoBytes(ushort UShortToConvert)
+	{
+		byte[] NewBytes = new byte[2];
+		// Big-endian: 0x1234 becomes {0x12, 0x34}.
+		NewBytes[0] = (byte)((UShortToConvert & 0xff00) >> 8);
+		NewBytes[1] = (byte)(UShortToConvert & 0x00ff);
+		return NewBytes;
+	}
+
+	public ushort TwoBytesToUShort(byte ByteOne, byte ByteTwo)
+	{
+		ushort NewUShort = (ushort)((ByteOne<<8)|ByteTwo);
+		return NewUShort;
+	}
+
+	public byte[] UIntToFourBytes(uint UIntToConvert)
+	{
+		byte[] NewBytes = new byte[4];
+		NewBytes[0] = (byte)((UIntToConvert & 0xff000000) >> 24);
+		NewBytes[1] = (byte)((UIntToConvert & 0x00ff0000) >> 16);
+		NewBytes[2] = (byte)((UIntToConvert & 0x0000ff00) >> 8);
+		NewBytes[3] = (byte)(UIntToConvert & 0x000000ff);
+		return NewBytes;
+	}
+
+	public uint FourBytesToUInt(byte ByteOne, byte ByteTwo, byte ByteThree, byte ByteFour)
+	{
+		uint NewUInt = (uint)((ByteOne<<24)|(ByteTwo<<16)|(ByteThree<<8)|ByteFour);
+		return NewUInt;
+	}
+}
