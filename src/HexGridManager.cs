@@ -870,7 +870,7 @@ public class HexGridManager : MonoBehaviour, ClickListener {
 				// adds all cells in that band, and shuffles them within the band.
 				m_LevelCompleteList = new HexController[m_HexControllers.Length];
 
-				if(m_Transition == LevelCompletionTransition.AllAtOnce)
+				if(m_Transition == LevelCompletionTransition.Random)
 				{
 					for(int i = 0; i < m_HexControllers.Length; i ++)
 					{
