@@ -30,8 +30,8 @@ public class SaveManager
 	}
 
 	/// <summary>
-	/// Restricts deserialization to a plain byte array, so a save file naming any other type fails
-	/// with SerializationException instead of building it.
+	/// Refuses any type but byte[] that a save file names with SerializationException, so none is
+	/// built. Strings and arrays of primitives never reach a binder; Load refuses those once read.
 	/// </summary>
 	private sealed class SaveDataBinder : SerializationBinder
 	{
@@ -57,9 +57,11 @@ public class SaveManager
 			
 			FileStream File = System.IO.File.Open(Application.persistentDataPath + "/HexSearchSaveFile.sav", FileMode.Open);
 			
-			SaveData = (byte[])Formatter.Deserialize(File);
+			object Contents = Formatter.Deserialize(File);
 			
 			File.Close();
+
+			SaveData = Contents as byte[] ?? throw new SerializationException("Unexpected type in save file: " + Contents?.GetType());
 
 			// The first four bytes hold the format number, big-endian; anything below 16 is
 			// widened into a zeroed 440-byte layout with its old bytes kept and the header set to

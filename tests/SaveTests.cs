@@ -1,0 +1,107 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
+using UnityEngine;
+using Xunit;
+
+/// <summary>The save file across runs, the brute-force layout tool and ResetLevelProgress.</summary>
+public class SaveTests : GameTest
+{
+    private string SaveFile { get { return Path.Combine(SaveFolder, "HexSearchSaveFile.sav"); } }
+
+    private void WriteSaveFile(object contents)
+    {
+        Directory.CreateDirectory(SaveFolder);
+        using (FileStream file = File.Create(SaveFile))
+        {
+            new BinaryFormatter().Serialize(file, contents);
+        }
+    }
+
+    private byte[] ReadSaveFile()
+    {
+        using (FileStream file = File.OpenRead(SaveFile))
+        {
+            return (byte[])new BinaryFormatter().Deserialize(file);
+        }
+    }
+
+    private static GameObject Shown(string name)
+    {
+        return PlayerLoop.Objects.First(o => o.activeInHierarchy && o.name == name);
+    }
+
+    [Fact]
+    public void SettingsWorldAndProgressLastIntoTheNextRun()
+    {
+        Start();
+        Save.CurrentWorld = 2;
+        Save.LevelsCompleted = 3;
+        Save.TutorialCompleted = true;
+        Save.SetLevelProgress(4, 0x8001);
+        Tap(270, 422);                      // Options
+        Tap(810, 1248);                     // music off
+        Tap(810, 960);                      // sound off
+        Tap(810, 672);                      // grid on top; each toggle saves
+
+        PlayerLoop.Reset();
+        ResetSaveManager();
+        Start();
+
+        Assert.False(Save.MusicOn);
+        Assert.False(Save.SoundOn);
+        Assert.True(Save.GridOnTop);
+        Assert.True(Save.TutorialCompleted);
+        Assert.Equal(3, Save.LevelsCompleted);
+        Tap(540, 864);                      // Play goes down to the saved world
+        Assert.Equal("World 2", Shown("Title").GetComponent<TextMesh>().text);
+        Assert.Equal("TEXTURES/LEVEL_COMPLETE/4", Shown("Level_4_Thumbnail").GetComponent<SpriteRenderer>().sprite.name);
+        Assert.Equal(0x8001, Save.GetLevelProgress(4));
+    }
+
+    [Fact]
+    public void MissingOldAndWorldZeroFilesAreMended()
+    {
+        Assert.True(Save.SoundOn && Save.MusicOn && !Save.GridOnTop);
+        byte[] fresh = ReadSaveFile();      // written at once
+        Assert.Equal(440, fresh.Length);
+        Assert.Equal(new byte[] { 0, 0, 0, 16, 1, 1, 0 }, fresh.Take(7));
+        Assert.Equal(1, fresh[14]);
+
+        byte[] old = new byte[40];
+        old[3] = 15;
+        old[8] = 3;
+        old[12] = 1;
+        old[14] = 2;
+        old[37] = 0x01;
+        WriteSaveFile(old);
+        ResetSaveManager();
+        Save.SetLevelProgress(203, 0x8000); // past the old file's end
+        Save.Save();
+        byte[] widened = ReadSaveFile();
+        Assert.Equal(440, widened.Length);
+        Assert.Equal(new byte[] { 0, 0, 0, 16 }, widened.Take(4));
+        Assert.Equal(old.Skip(4), widened.Skip(4).Take(36));
+        Assert.Equal(0x80, widened[438]);
+
+        byte[] worldZero = new byte[440];
+        worldZero[3] = 16;
+        WriteSaveFile(worldZero);
+        ResetSaveManager();
+        Assert.Equal(1, Save.CurrentWorld);
+    }
+
+    [Fact]
+    public void AFileHoldingAnythingButAByteArrayIsRefused()
+    {
+        foreach (object contents in new object[] { new int[] { 16, 1, 1 }, "16", new List<byte> { 0, 0, 0, 16 } })
+        {
+            WriteSaveFile(contents);
+            ResetSaveManager();
+            Assert.Throws<SerializationException>(() => SaveManager.GetInstance());
+        }
+    }
+}
