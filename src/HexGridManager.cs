@@ -187,9 +187,10 @@ public class HexGridManager : MonoBehaviour, ClickListener {
 	public void CreateLevel(LevelInformation levelInformation, bool gridOnTop)
 	{
 		// Brute force only runs on a blank layout. Any cell holding something other than "" or "-"
-		// switches it off for this level.
+		// switches it off for this level. Placement starts from the level's first word.
 		if(m_BruteForceMode)
 		{
+			m_WordBeingPlaced = 0;
 			for(int column = 0; column < levelInformation.m_Columns.Length; column ++)
 			{
 				for(int cell = 0; cell < levelInformation.m_Columns[column].m_Cells.Length; cell ++)

@@ -104,4 +104,98 @@ public class SaveTests : GameTest
             Assert.Throws<SerializationException>(() => SaveManager.GetInstance());
         }
     }
+
+    private static LevelInformation BlankLevel(int cells, params string[] words)
+    {
+        LevelInformation level = ScriptableObject.CreateInstance<LevelInformation>();
+        level.m_LevelNumber = 7;
+        level.m_MainFont = level.m_TitleFont = Resources.Load<Font>("FONTS/Main");
+        level.m_Columns = new[] { new LevelInformationColumn(cells) };
+        foreach (LevelInformationCell cell in level.m_Columns[0].m_Cells)
+        {
+            cell.m_IncompleteColor = cell.m_CompleteSelectionColor = Color.white;
+        }
+        level.m_Words = words.Select(w => new LevelInformationWord { m_Word = w }).ToArray();
+        return level;
+    }
+
+    private static bool Reads(HexController cell, int direction, string word)
+    {
+        foreach (char letter in word)
+        {
+            if (cell == null || cell.CellTextDoNotAccessUnlessAbsolutelyNecessary != letter.ToString())
+            {
+                return false;
+            }
+            cell = cell.AdjacentCells[direction];
+        }
+        return true;
+    }
+
+    private static HexController[] Cells()
+    {
+        return PlayerLoop.Objects.Select(o => o.GetComponent<HexController>()).Where(c => c != null).ToArray();
+    }
+
+    private static bool CanRead(string word)
+    {
+        return Cells().Any(start => Enumerable.Range(0, 6).Any(direction => Reads(start, direction, word)));
+    }
+
+    [Fact]
+    public void BruteForceLaysEveryWordOfABlankLevelInALine()
+    {
+        Start();
+        HexGridManager grid = Scene.HexGridManager;
+        grid.m_BruteForceMode = true;
+        // Eight cells in a column: BCDEFGH fits only where AB starts at an end and points in,
+        // sharing its B; most first places fail and the layout starts again.
+        grid.CreateLevel(BlankLevel(8, "AB", "BCDEFGH"), false);
+
+        int restarts = 0;
+        for (int frame = 0; frame < 600 && grid.m_BruteForceMode; ++frame)
+        {
+            PlayerLoop.Step();
+            if (grid.m_BruteForceMode && Cells().All(c => c.CellTextDoNotAccessUnlessAbsolutelyNecessary == string.Empty))
+            {
+                ++restarts;
+            }
+        }
+
+        Assert.False(grid.m_BruteForceMode);
+        Assert.True(restarts > 0);
+        Assert.True(CanRead("AB") && CanRead("BCDEFGH"));
+
+        // A second blank level in the same session is laid out from its own first word.
+        grid.DestroyLevel();
+        Run("wait 0.1");
+        grid.m_BruteForceMode = true;
+        grid.CreateLevel(BlankLevel(3, "XY"), false);
+        Run("wait 0.1");
+        Assert.False(grid.m_BruteForceMode);
+        Assert.True(CanRead("XY"));
+    }
+
+    [Fact]
+    public void BruteForceTurnsOffWithAWarningOnALevelWithLetters()
+    {
+        TextWriter console = Console.Out;
+        StringWriter output = new StringWriter();
+        try
+        {
+            Start();
+            Console.SetOut(output);
+            Scene.HexGridManager.m_BruteForceMode = true;
+            Tap(540, 864);                  // Play
+            Tap(324, 1190);                 // level 0
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+
+        Assert.False(Scene.HexGridManager.m_BruteForceMode);
+        Assert.Contains("Make sure you turn bruteforcing off!", output.ToString());
+        Assert.Equal("C", Shown("Hex_1").GetComponent<HexController>().CellTextDoNotAccessUnlessAbsolutelyNecessary);
+    }
 }
