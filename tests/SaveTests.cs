@@ -198,4 +198,24 @@ public class SaveTests : GameTest
         Assert.Contains("Make sure you turn bruteforcing off!", output.ToString());
         Assert.Equal("C", Shown("Hex_1").GetComponent<HexController>().CellTextDoNotAccessUnlessAbsolutelyNecessary);
     }
+
+    [Fact]
+    public void ResetLevelProgressCompletesAnOpenLevelOrClearsACompleteOne()
+    {
+        Start();
+        Tap(540, 864);                      // World 1
+        Tap(324, 1190);                     // level 0, four words
+        Scene.HexGridManager.ResetLevelProgress();
+        ResetSaveManager();
+        Assert.Equal(0xF001, Save.GetLevelProgress(0));
+        Assert.Equal(1, Save.LevelsCompleted);
+
+        Tap(108, 1824);                     // back to World 1
+        Tap(324, 1190);                     // reopened complete
+        Assert.True(Scene.HexGridManager.LevelComplete);
+        Scene.HexGridManager.ResetLevelProgress();
+        ResetSaveManager();
+        Assert.Equal(0, Save.GetLevelProgress(0));
+        Assert.Equal(0, Save.LevelsCompleted);
+    }
 }
