@@ -1456,6 +1456,8 @@ public class HexGridManager : MonoBehaviour, ClickListener {
 				for (int i = 0; i < m_HexControllers.Length; i ++)
 				{
 					m_HexControllers [i].LevelComplete = false;
+					// The reveal moves cells to layer 0; one cut short leaves the rest circled.
+					m_HexControllers [i].BorderLayer = 0;
 				}
 				
 				for (int i = 0; i < m_HexWords.Length; i ++)
