@@ -53,9 +53,8 @@ namespace UnityEngine
         /// <summary>Every value the game set, by property name.</summary>
         public readonly SortedDictionary<string, object> Values = new SortedDictionary<string, object>();
 
-        public Material(Shader shader) { this.shader = shader; name = shader.name; }
+        public Material(Shader shader) { name = shader.name; }
 
-        public Shader shader { get; }
         public Texture mainTexture { get { return GetValue("_MainTex") as Texture; } set { Values["_MainTex"] = value; } }
 
         private object GetValue(string property) { return Values.TryGetValue(property, out object v) ? v : null; }
