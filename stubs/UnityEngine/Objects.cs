@@ -6,7 +6,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
+    public enum SendMessageOptions { DontRequireReceiver }
 
     public class Object
     {
@@ -126,14 +126,11 @@ namespace UnityEngine
 
         public void SendMessage(string methodName, SendMessageOptions options)
         {
-            bool received = false;
             foreach (Component c in m_Components.ToArray())
             {
                 MethodInfo m = c.GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null);
-                if (c is MonoBehaviour && m != null) { m.Invoke(c, null); received = true; }
+                if (c is MonoBehaviour && m != null) m.Invoke(c, null);
             }
-            if (!received && options == SendMessageOptions.RequireReceiver)
-                throw new InvalidOperationException("SendMessage " + methodName + " has no receiver");
         }
 
         /// <summary>Copies this object, its components and its children, as Instantiate does.</summary>
