@@ -108,7 +108,7 @@ namespace UnityEngine
         {
             get
             {
-                string path = s_PersistentDataPath ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "HexWordSearch");
+                string path = s_PersistentDataPath ?? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "Game");
                 Directory.CreateDirectory(path);
                 return path;
             }
