@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
@@ -48,6 +49,34 @@ public abstract class GameTest : IDisposable
     protected static void Tap(float x, float y)
     {
         Run("down " + x + " " + y, "up " + x + " " + y, "wait 0.5");
+    }
+
+    /// <summary>The first active object of that name, or null.</summary>
+    protected static GameObject Find(string name)
+    {
+        return PlayerLoop.Objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy);
+    }
+
+    protected static HexController[] Cells
+    {
+        get { return PlayerLoop.Objects.Select(o => o.GetComponent<HexController>()).Where(c => c != null).ToArray(); }
+    }
+
+    /// <summary>What the game prints while the action runs.</summary>
+    protected static string Output(Action action)
+    {
+        TextWriter console = Console.Out;
+        StringWriter output = new StringWriter();
+        Console.SetOut(output);
+        try
+        {
+            action();
+        }
+        finally
+        {
+            Console.SetOut(console);
+        }
+        return output.ToString();
     }
 
     public void Dispose()

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -8,11 +7,6 @@ using Xunit;
 public class MenuTests : GameTest
 {
     private string ActiveMenu { get { return Scene.MenuManager.m_ActiveMenu.name; } }
-
-    private static GameObject Find(string name)
-    {
-        return PlayerLoop.Objects.FirstOrDefault(o => o.name == name && o.activeInHierarchy);
-    }
 
     private static int SoundCount(Scene scene)
     {
@@ -177,21 +171,14 @@ public class MenuTests : GameTest
     {
         Start();
         Tap(810, 422);
-        TextWriter console = Console.Out;
-        StringWriter output = new StringWriter();
-        Console.SetOut(output);
-        try
+        string output = Output(() =>
         {
             Tap(324, 288);
             Tap(756, 288);
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
+        });
 
         Assert.Equal(new[] { "OpenURL https://www.studio.example", "OpenURL https://ko-fi.com/wordsearchhex" },
-                     output.ToString().Split('\n', StringSplitOptions.RemoveEmptyEntries).Select(l => l.Trim()));
+                     output.Split('\n', StringSplitOptions.RemoveEmptyEntries).Select(l => l.Trim()));
     }
 
     [Fact]

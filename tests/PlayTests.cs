@@ -17,15 +17,11 @@ public class PlayTests : GameTest
         Run("wait 1");
     }
 
-    private static GameObject Named(string name) { return PlayerLoop.Objects.FirstOrDefault(o => o.name == name); }
+    private static HexController Cell(int id) { return Find("Hex_" + id).GetComponent<HexController>(); }
 
-    private static HexController Cell(int id) { return Named("Hex_" + id).GetComponent<HexController>(); }
+    private static HexWord Word(int i) { return Find("Word_" + i).GetComponent<HexWord>(); }
 
-    private static HexController[] Cells { get { return PlayerLoop.Objects.Select(o => o.GetComponent<HexController>()).Where(c => c != null).ToArray(); } }
-
-    private static HexWord Word(int i) { return Named("Word_" + i).GetComponent<HexWord>(); }
-
-    private static TextMesh LevelName { get { return Named("Name_Text").GetComponent<TextMesh>(); } }
+    private static TextMesh LevelName { get { return Find("Name_Text").GetComponent<TextMesh>(); } }
 
     private static Color Back(HexController cell) { return cell.GetComponent<SpriteRenderer>().material.GetColor(Constants.HEX_SHADER_BACKGROUND_COLOUR); }
 
@@ -161,7 +157,7 @@ public class PlayTests : GameTest
         Save.SetLevelProgress(0, 0xE000);
         Open(324, 1190);
         LevelInformationCell b = Cell(6).CellInformation;
-        GameObject hint = Named("Hint");
+        GameObject hint = Find("Hint");
 
         Tap(842, 1824);
         Assert.False(hint.GetComponent<SpriteRenderer>().enabled);

@@ -29,11 +29,6 @@ public class SaveTests : GameTest
         }
     }
 
-    private static GameObject Shown(string name)
-    {
-        return PlayerLoop.Objects.First(o => o.activeInHierarchy && o.name == name);
-    }
-
     [Fact]
     public void SettingsWorldAndProgressLastIntoTheNextRun()
     {
@@ -57,8 +52,8 @@ public class SaveTests : GameTest
         Assert.True(Save.TutorialCompleted);
         Assert.Equal(3, Save.LevelsCompleted);
         Tap(540, 864);                      // Play goes down to the saved world
-        Assert.Equal("World 2", Shown("Title").GetComponent<TextMesh>().text);
-        Assert.Equal("TEXTURES/LEVEL_COMPLETE/4", Shown("Level_4_Thumbnail").GetComponent<SpriteRenderer>().sprite.name);
+        Assert.Equal("World 2", Find("Title").GetComponent<TextMesh>().text);
+        Assert.Equal("TEXTURES/LEVEL_COMPLETE/4", Find("Level_4_Thumbnail").GetComponent<SpriteRenderer>().sprite.name);
         Assert.Equal(0x8001, Save.GetLevelProgress(4));
     }
 
@@ -132,14 +127,9 @@ public class SaveTests : GameTest
         return true;
     }
 
-    private static HexController[] Cells()
-    {
-        return PlayerLoop.Objects.Select(o => o.GetComponent<HexController>()).Where(c => c != null).ToArray();
-    }
-
     private static bool CanRead(string word)
     {
-        return Cells().Any(start => Enumerable.Range(0, 6).Any(direction => Reads(start, direction, word)));
+        return Cells.Any(start => Enumerable.Range(0, 6).Any(direction => Reads(start, direction, word)));
     }
 
     [Fact]
@@ -156,7 +146,7 @@ public class SaveTests : GameTest
         for (int frame = 0; frame < 600 && grid.m_BruteForceMode; ++frame)
         {
             PlayerLoop.Step();
-            if (grid.m_BruteForceMode && Cells().All(c => c.CellTextDoNotAccessUnlessAbsolutelyNecessary == string.Empty))
+            if (grid.m_BruteForceMode && Cells.All(c => c.CellTextDoNotAccessUnlessAbsolutelyNecessary == string.Empty))
             {
                 ++restarts;
             }
@@ -179,24 +169,17 @@ public class SaveTests : GameTest
     [Fact]
     public void BruteForceTurnsOffWithAWarningOnALevelWithLetters()
     {
-        TextWriter console = Console.Out;
-        StringWriter output = new StringWriter();
-        try
+        Start();
+        string output = Output(() =>
         {
-            Start();
-            Console.SetOut(output);
             Scene.HexGridManager.m_BruteForceMode = true;
             Tap(540, 864);                  // Play
             Tap(324, 1190);                 // level 0
-        }
-        finally
-        {
-            Console.SetOut(console);
-        }
+        });
 
         Assert.False(Scene.HexGridManager.m_BruteForceMode);
-        Assert.Contains("Make sure you turn bruteforcing off!", output.ToString());
-        Assert.Equal("C", Shown("Hex_1").GetComponent<HexController>().CellTextDoNotAccessUnlessAbsolutelyNecessary);
+        Assert.Contains("Make sure you turn bruteforcing off!", output);
+        Assert.Equal("C", Find("Hex_1").GetComponent<HexController>().CellTextDoNotAccessUnlessAbsolutelyNecessary);
     }
 
     [Fact]
