@@ -173,16 +173,18 @@ public class InputManager : MonoBehaviour
 
                 if (m_MenuManager != null)
                 {
-                    // A swipe needs horizontal travel over a quarter of the screen width within
-                    // two seconds of the press; leftward travel passes true.
-                    if (Mathf.Abs(m_InitialMouseDownLocation.x - CurrentMouseLocation.x) > Screen.width / 4 && m_TimeElapsedSinceInitialMouseDown < 2.0f)
+                    // A swipe needs a press that no pinch cancelled, and horizontal travel over a
+                    // quarter of the screen width within two seconds of it; leftward travel passes true.
+                    if (m_MouseDown && Mathf.Abs(m_InitialMouseDownLocation.x - CurrentMouseLocation.x) > Screen.width / 4 && m_TimeElapsedSinceInitialMouseDown < 2.0f)
                     {
                         m_MenuManager.ReceiveSwipe(m_InitialMouseDownLocation.x > CurrentMouseLocation.x);
                     }
                 }
 
+                // A release after a pinch cancelled the press is sent as non-primary, so nothing is
+                // clicked; a press and release within one frame stay primary.
+                MouseUp(CurrentMouseLocation, m_MouseDown || Input.GetMouseButtonDown(0));
                 m_MouseDown = false;
-                MouseUp(CurrentMouseLocation);
             }
 
             if (Input.GetMouseButton(0))

@@ -67,6 +67,10 @@ public class MenuTests : GameTest
     public void SwipesMoveOnlyWhereAllowedAndNotToALockedRightSide()
     {
         Start();
+        // Two fingers moving sideways, then lifted, are no swipe.
+        Run("down 300 900", "touch 300 900 500 900", "touch 700 900 900 900", "up 700 900", "wait 0.5");
+        Assert.Equal("MainMenu", ActiveMenu);
+
         Swipe(false);
         Assert.Equal("Options", ActiveMenu);
         Swipe(false);
