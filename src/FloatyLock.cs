@@ -118,10 +118,10 @@ public class FloatyLock : MonoBehaviour
         m_Time += Time.deltaTime;
 
         //Reset the timer if we've done a full rotation
-        if (m_Time > Mathf.PI * 2 * m_FloatinessAggression)
+        if (m_Time > Mathf.PI * 2 / m_FloatinessAggression)
         {
             // Subtracting rather than resetting to zero keeps the leftover fraction of time.
-            m_Time -= Mathf.PI * 2 * m_FloatinessAggression;
+            m_Time -= Mathf.PI * 2 / m_FloatinessAggression;
         }
 
         //Set the position based off of a sin wave

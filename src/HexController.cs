@@ -105,6 +105,12 @@ public class HexController : MonoBehaviour
         m_TextMesh.alignment = TextAlignment.Center;
     }
 
+    //On destroy, free the cell's own material with it
+    void OnDestroy()
+    {
+        Destroy(m_HexMat);
+    }
+
     //On start
     void Start()
     {

@@ -525,9 +525,9 @@ public class HexGridManager : MonoBehaviour, ClickListener {
 			UnityEngine.Object.Destroy(m_LevelObject);
 			m_LevelObject = null;
 			
+			Resources.UnloadAsset(m_LevelInformation);
 			m_LevelInformation = null;
 			m_LevelCompleting = false;
-			Resources.UnloadAsset(m_LevelInformation);
 		}
 	}
 	

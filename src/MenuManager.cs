@@ -454,7 +454,8 @@ public class MenuManager : MonoBehaviour
         {
             m_BackgroundManager.Transition(true);
         }
-        else
+        // An overlay has no level buttons and keeps the background of the screen beneath it.
+        else if (aMenuSide != MenuSide.Blur)
         {
             m_BackgroundManager.Transition(false);
         }

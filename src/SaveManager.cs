@@ -55,7 +55,7 @@ public class SaveManager
 			BinaryFormatter Formatter = new BinaryFormatter();
 			Formatter.Binder = new SaveDataBinder();
 			
-			FileStream File = System.IO.File.Open(Application.persistentDataPath + "/HexSearchSaveFile.sav", FileMode.Open);
+			using FileStream File = System.IO.File.Open(Application.persistentDataPath + "/HexSearchSaveFile.sav", FileMode.Open);
 			
 			object Contents = Formatter.Deserialize(File);
 			

@@ -87,10 +87,10 @@ public class SplashManager : MonoBehaviour
 		
 		if(m_TimeElapsed > m_CompleteEradicationTime)
 		{
-			// Both renderers are destroyed and the sprite reference cleared before unloading, so
-			// the logo texture can be freed.
+			// Both renderers, the logo with its object, are destroyed and the sprite reference
+			// cleared before unloading, so the logo texture can be freed.
 			Destroy (m_SpriteRenderer);
-			Destroy (m_LogoSpriteRenderer);
+			Destroy (m_LogoSpriteRenderer.gameObject);
 
 			m_LogoSprite = null;
 
