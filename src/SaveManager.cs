@@ -48,14 +48,14 @@ public class SaveManager
 
 	private void Load()
 	{
-		if(File.Exists(Application.persistentDataPath + "/HexSearchSaveFile.sav"))
+		if(File.Exists(Application.persistentDataPath + Constants.SAVE_MANAGER_FILE_NAME))
 		{
 			//we've got a save file. First, read it
 			byte[] SaveData;
 			BinaryFormatter Formatter = new BinaryFormatter();
 			Formatter.Binder = new SaveDataBinder();
 			
-			using FileStream File = System.IO.File.Open(Application.persistentDataPath + "/HexSearchSaveFile.sav", FileMode.Open);
+			using FileStream File = System.IO.File.Open(Application.persistentDataPath + Constants.SAVE_MANAGER_FILE_NAME, FileMode.Open);
 			
 			object Contents = Formatter.Deserialize(File);
 			
@@ -66,7 +66,7 @@ public class SaveManager
 			// The first four bytes hold the format number, big-endian; anything below 16 is
 			// widened into a zeroed 440-byte layout with its old bytes kept and the header set to
 			// 16.
-			if(FourBytesToUInt(SaveData[0],SaveData[1],SaveData[2],SaveData[3]) < 16)
+			if(FourBytesToUInt(SaveData[0],SaveData[1],SaveData[2],SaveData[3]) < Constants.SAVE_MANAGER_CURRENT_VERSION)
 			{
 				//old save file
 				m_Data = new byte[440];
@@ -82,7 +82,7 @@ public class SaveManager
 					m_Data[Index] = SaveData[Index];
 				}
 
-				byte[] NewFileFormatBytes = UIntToFourBytes(16);
+				byte[] NewFileFormatBytes = UIntToFourBytes(Constants.SAVE_MANAGER_CURRENT_VERSION);
 				
 				for(int Index = 0;Index < 4;Index++)
 				{
@@ -106,7 +106,7 @@ public class SaveManager
 
 			m_Data = new byte[440];
 
-			byte[] NewFileFormatBytes = UIntToFourBytes(16);
+			byte[] NewFileFormatBytes = UIntToFourBytes(Constants.SAVE_MANAGER_CURRENT_VERSION);
 			
 			for(int Index = 0;Index < 4;Index++)
 			{
@@ -115,9 +115,9 @@ public class SaveManager
 
 			// Sound and music start on and the grid starts off; offsets 4, 5 and 6 hold these
 			// settings.
-			m_Data[4] = 1;
-			m_Data[5] = 1;
-			m_Data[6] = 0;
+			m_Data[Constants.SAVE_MANAGER_SOUND_ON_LOCATION] = 1;
+			m_Data[Constants.SAVE_MANAGER_MUSIC_ON_LOCATION] = 1;
+			m_Data[Constants.SAVE_MANAGER_GRID_ON_TOP_LOCATION] = 0;
 
 			LevelsCompleted = 0;
 			LevelsCompletedAtLastAdView = 0;
@@ -128,7 +128,7 @@ public class SaveManager
 
 			// Offset 11 is never set here, and the fresh array is already zero, so this loop
 			// changes nothing on a new file.
-			for(int Index = 15;Index < m_Data.Length;Index++)
+			for(int Index = Constants.SAVE_MANAGER_ZEROS_START_LOCATION;Index < m_Data.Length;Index++)
 			{
 				m_Data[Index] = 0;
 			}
@@ -142,33 +142,33 @@ public class SaveManager
 	{
 		BinaryFormatter Formatter = new BinaryFormatter();
 		
-		FileStream File = System.IO.File.Create(Application.persistentDataPath + "/HexSearchSaveFile.sav");
+		FileStream File = System.IO.File.Create(Application.persistentDataPath + Constants.SAVE_MANAGER_FILE_NAME);
 		
 		Formatter.Serialize(File, m_Data);
 		
 		File.Close();
 
-		Debug.Log(Application.persistentDataPath + "/HexSearchSaveFile.sav");
+		Debug.Log(Application.persistentDataPath + Constants.SAVE_MANAGER_FILE_NAME);
 	}
 
 	public bool SoundOn
 	{
-		get{return m_Data[4] > 0;}
-		set{m_Data[4] = (byte)(value == false ? 0 : 1);}
+		get{return m_Data[Constants.SAVE_MANAGER_SOUND_ON_LOCATION] > 0;}
+		set{m_Data[Constants.SAVE_MANAGER_SOUND_ON_LOCATION] = (byte)(value == false ? 0 : 1);}
 	}
 
 	public bool MusicOn
 	{
-		get{return m_Data[5] > 0;}
+		get{return m_Data[Constants.SAVE_MANAGER_MUSIC_ON_LOCATION] > 0;}
 		// Changing the setting also fades the music, and SoundManager's instance must already
 		// exist for this to work.
-		set{m_Data[5] = (byte)(value == false ? 0 : 1); SoundManager.GetInstance().SetMusicPlaying(value);}
+		set{m_Data[Constants.SAVE_MANAGER_MUSIC_ON_LOCATION] = (byte)(value == false ? 0 : 1); SoundManager.GetInstance().SetMusicPlaying(value);}
 	}
 
 	public bool GridOnTop
 	{
-		get{return m_Data[6] > 0;}
-		set{m_Data[6] = (byte)(value == false ? 0 : 1);}
+		get{return m_Data[Constants.SAVE_MANAGER_GRID_ON_TOP_LOCATION] > 0;}
+		set{m_Data[Constants.SAVE_MANAGER_GRID_ON_TOP_LOCATION] = (byte)(value == false ? 0 : 1);}
 	}
 
 	public ushort LevelsCompleted
@@ -185,8 +185,8 @@ public class SaveManager
 
 	public bool TutorialCompleted
 	{
-		get{return m_Data[12] > 0;}
-		set{m_Data[12] = (byte)(value == false ? 0 : 1);}
+		get{return m_Data[Constants.SAVE_MANAGER_TUTORIAL_COMPLETED_LOCATION] > 0;}
+		set{m_Data[Constants.SAVE_MANAGER_TUTORIAL_COMPLETED_LOCATION] = (byte)(value == false ? 0 : 1);}
 	}
 
 	public ushort CurrentWorld
@@ -199,7 +199,7 @@ public class SaveManager
 	{
 		// Per-level progress takes two bytes from offset 32; level 5 is at bytes 42 and 43, and
 		// 440 bytes give levels 0 to 203.
-		int DataPosition = 32 + (LevelNumber * 2);
+		int DataPosition = Constants.SAVE_MANAGER_LEVEL_STARTING_POINT + (LevelNumber * 2);
 
 		ushort LevelProgress = 0;
 		
@@ -214,7 +214,7 @@ public class SaveManager
 
 	public void SetLevelProgress(int LevelNumber, ushort LevelProgress)
 	{
-		int DataPosition = 32 + (LevelNumber * 2);
+		int DataPosition = Constants.SAVE_MANAGER_LEVEL_STARTING_POINT + (LevelNumber * 2);
 	
 		byte[] NewBytes = UShortToTwoBytes(LevelProgress); 
 		m_Data[DataPosition] = NewBytes[0];
@@ -225,8 +225,8 @@ public class SaveManager
 	{
 		byte[] NewBytes = new byte[2];
 		// Big-endian: 0x1234 becomes {0x12, 0x34}.
-		NewBytes[0] = (byte)((UShortToConvert & 0xff00) >> 8);
-		NewBytes[1] = (byte)(UShortToConvert & 0x00ff);
+		NewBytes[0] = (byte)((UShortToConvert & Constants.SAVE_MANAGER_USHORT_FIRST_BYTE) >> 8);
+		NewBytes[1] = (byte)(UShortToConvert & Constants.SAVE_MANAGER_USHORT_SECOND_BYTE);
 		return NewBytes;
 	}
 
@@ -239,10 +239,10 @@ public class SaveManager
 	public byte[] UIntToFourBytes(uint UIntToConvert)
 	{
 		byte[] NewBytes = new byte[4];
-		NewBytes[0] = (byte)((UIntToConvert & 0xff000000) >> 24);
-		NewBytes[1] = (byte)((UIntToConvert & 0x00ff0000) >> 16);
-		NewBytes[2] = (byte)((UIntToConvert & 0x0000ff00) >> 8);
-		NewBytes[3] = (byte)(UIntToConvert & 0x000000ff);
+		NewBytes[0] = (byte)((UIntToConvert & Constants.SAVE_MANAGER_UINT_FIRST_BYTE) >> 24);
+		NewBytes[1] = (byte)((UIntToConvert & Constants.SAVE_MANAGER_UINT_SECOND_BYTE) >> 16);
+		NewBytes[2] = (byte)((UIntToConvert & Constants.SAVE_MANAGER_UINT_THIRD_BYTE) >> 8);
+		NewBytes[3] = (byte)(UIntToConvert & Constants.SAVE_MANAGER_UINT_FOURTH_BYTE);
 		return NewBytes;
 	}
 
