@@ -16,8 +16,8 @@ public class BackgroundManager : MonoBehaviour
 	// Use this for initialization
 	void Start ()
     {
-        m_BackgroundMaterial = new Material(Shader.Find("Unlit/BackgroundShader"));
-        m_BackgroundMaterial.SetFloat("_ScreenWidth", Screen.width);
+        m_BackgroundMaterial = new Material(Shader.Find(Constants.BACKGROUND_SHADER_NAME));
+        m_BackgroundMaterial.SetFloat(Constants.BACKGROUND_SHADER_SCREEN_WIDTH, Screen.width);
         m_SpriteRenderer = gameObject.AddComponent<SpriteRenderer>();
         m_SpriteRenderer.sprite = m_Sprite;
         m_SpriteRenderer.material = m_BackgroundMaterial;
@@ -53,7 +53,7 @@ public class BackgroundManager : MonoBehaviour
                 m_Transitioning = false;
             }
 
-            m_BackgroundMaterial.SetColor("_BackColour", Color.Lerp(m_StartingColour, m_WorldCompleteColour, m_TransitionProgress));
+            m_BackgroundMaterial.SetColor(Constants.BACKGROUND_SHADER_BORDER_STATE, Color.Lerp(m_StartingColour, m_WorldCompleteColour, m_TransitionProgress));
         }
 	}
 

@@ -58,8 +58,8 @@ public class BlurManager : MonoBehaviour
 
         SpriteRenderer aRenderer = m_ScreenToRenderTo.AddComponent<SpriteRenderer>();
         aRenderer.sprite = m_WhiteSprite;
-        aRenderer.material = new Material(Shader.Find("Unlit/SpritePassthrough"));
-        aRenderer.material.SetTexture("_PassthroughTex", m_RenderTexture);
+        aRenderer.material = new Material(Shader.Find(Constants.SPRITE_PASSTHROUGH_SHADER_NAME));
+        aRenderer.material.SetTexture(Constants.SPRITE_PASSTHROUGH_SHADER_TEXTURE, m_RenderTexture);
         aRenderer.material.mainTexture = m_RenderTexture;
 
         // Scales the white sprite to cover one screen, like the background.

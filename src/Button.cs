@@ -26,8 +26,8 @@ public class Button : MonoBehaviour, ClickListener
         InputManager.GetInstance().AddButton(this);
 
         // Pressed and unpressed sprites must share aButtonName under these Resources folders.
-        m_NormalSprite = Resources.Load("TEXTURES/BUTTONS/UNPRESSED/" + aButtonName, typeof(Sprite)) as Sprite;
-        m_PressedSprite = Resources.Load("TEXTURES/BUTTONS/PRESSED/" + aButtonName, typeof(Sprite)) as Sprite;
+        m_NormalSprite = Resources.Load(Constants.MENU_MANAGER_UNPRESSED_BUTTON_LOCATION + aButtonName, typeof(Sprite)) as Sprite;
+        m_PressedSprite = Resources.Load(Constants.MENU_MANAGER_PRESSED_BUTTON_LOCATION + aButtonName, typeof(Sprite)) as Sprite;
 
         transform.parent = ParentScreen.transform;
         m_SpriteRenderer = gameObject.AddComponent<SpriteRenderer>();

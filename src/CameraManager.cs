@@ -16,7 +16,7 @@ public class CameraManager : MonoBehaviour
         Vector3 aCameraBounds = m_Camera.ScreenToWorldPoint(new Vector3(0f, 0f, 0f));
         // Enlarges the view so a 5.6 by 10 world area fits on both axes, the same rectangle the
         // gizmo draws. For example, half-extents of 2 by 5 give a factor of max(1.4, 1) = 1.4.
-        m_Camera.orthographicSize *= Mathf.Max((2.8f / Mathf.Abs(aCameraBounds.x)), (5f / Mathf.Abs(aCameraBounds.y)));
+        m_Camera.orthographicSize *= Mathf.Max((Constants.CAMERA_MANAGER_MUST_BE_ON_SCREEN_X / Mathf.Abs(aCameraBounds.x)), (Constants.CAMERA_MANAGER_MUST_BE_ON_SCREEN_Y / Mathf.Abs(aCameraBounds.y)));
         m_OriginalSize = m_Camera.orthographicSize;
         // Zoom range runs from this half-size up to the original size.
         m_MinimumSize = m_Camera.orthographicSize / 2f;
@@ -110,10 +110,10 @@ public class CameraManager : MonoBehaviour
     //----------------DEBUGGING--------------------
     private void OnDrawGizmos()
     {
-        Vector3 A = new Vector3(-2.8f, 5, 0);
-        Vector3 B = new Vector3(2.8f, 5, 0);
-        Vector3 C = new Vector3(-2.8f, -5, 0);
-        Vector3 D = new Vector3(2.8f, -5, 0);
+        Vector3 A = new Vector3(-Constants.CAMERA_MANAGER_MUST_BE_ON_SCREEN_X, Constants.CAMERA_MANAGER_MUST_BE_ON_SCREEN_Y, 0);
+        Vector3 B = new Vector3(Constants.CAMERA_MANAGER_MUST_BE_ON_SCREEN_X, Constants.CAMERA_MANAGER_MUST_BE_ON_SCREEN_Y, 0);
+        Vector3 C = new Vector3(-Constants.CAMERA_MANAGER_MUST_BE_ON_SCREEN_X, -Constants.CAMERA_MANAGER_MUST_BE_ON_SCREEN_Y, 0);
+        Vector3 D = new Vector3(Constants.CAMERA_MANAGER_MUST_BE_ON_SCREEN_X, -Constants.CAMERA_MANAGER_MUST_BE_ON_SCREEN_Y, 0);
 
         Gizmos.color = Color.cyan;
         Gizmos.DrawLine(A, B);

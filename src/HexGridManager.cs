@@ -211,19 +211,19 @@ public class HexGridManager : MonoBehaviour, ClickListener {
 		// bit.
 		m_LevelComplete = (SaveManager.GetInstance().GetLevelProgress(levelInformation.m_LevelNumber) & Constants.SAVE_MANAGER_LEVEL_BITS[15]) != 0;
 		
-		m_LevelObject = new GameObject("Level");
+		m_LevelObject = new GameObject(Constants.HEX_GRID_MANAGER_LEVEL_OBJECT_NAME);
 		m_LevelObject.transform.parent = transform;
 		m_LevelObject.transform.localPosition = Vector3.zero;
 		
-		m_GridObject = new GameObject("Grid");
+		m_GridObject = new GameObject(Constants.HEX_GRID_MANAGER_GRID_OBJECT_NAME);
 		m_GridObject.transform.parent = m_LevelObject.transform;
 		m_GridObject.transform.localPosition = Vector3.zero;
 		
-		GameObject wordsContainer = new GameObject("Words");
+		GameObject wordsContainer = new GameObject(Constants.HEX_GRID_MANAGER_WORDS_OBJECT_NAME);
 		wordsContainer.transform.parent = m_LevelObject.transform;
 		wordsContainer.transform.localPosition = Vector3.zero;
 		
-		GameObject levelNameContainer = new GameObject("Name");
+		GameObject levelNameContainer = new GameObject(Constants.HEX_GRID_MANAGER_NAME_OBJECT_NAME);
 		levelNameContainer.transform.parent = m_LevelObject.transform;
 		levelNameContainer.transform.localPosition = Vector3.zero;
 		
@@ -238,19 +238,19 @@ public class HexGridManager : MonoBehaviour, ClickListener {
 			wordTextDensity += 0.02f;
 		}
 
-		wordsContainer.transform.localScale = new Vector3(0.056f, 0.056f, 0.056f);
+		wordsContainer.transform.localScale = new Vector3(Constants.HEX_GRID_MANAGER_WORDS_SCALE, Constants.HEX_GRID_MANAGER_WORDS_SCALE, Constants.HEX_GRID_MANAGER_WORDS_SCALE);
 		wordsContainer.transform.localPosition = new Vector3(0, Mathf.Lerp(m_MenuManager.WorldSpaceScreenSize.y / -2, m_MenuManager.WorldSpaceScreenSize.y / 2, gridOnTop ? (wordTextDensity / 2) + 0.01f : 0.9f - wordTextDensity / 2), 0);
 		
 		// Words sit in two columns, with even indices on the left and odd on the right. Each pair
 		// shares a row 6.25 apart. The integer division centres the rows; for 5 words, (4 / 2) *
 		// 6.25 / 2 = 6.25 for the top row.
-		float wordVOffset = ((levelInformation.m_Words.Length - 1) / 2) * 6.25f / 2f;
+		float wordVOffset = ((levelInformation.m_Words.Length - 1) / 2) * Constants.HEX_GRID_MANAGER_WORDS_HEIGHT / 2f;
 		
 		for(int i = 0; i < levelInformation.m_Words.Length; i ++)
 		{
-			GameObject newWord = new GameObject("Word_" + i);
+			GameObject newWord = new GameObject(Constants.HEX_GRID_MANAGER_WORD_OBJECT_NAME + i);
 			newWord.transform.parent = wordsContainer.transform;
-			newWord.transform.localPosition = new Vector3(i % 2 != 0 ? 45 : -45, wordVOffset - ((i / 2) * 6.25f), 0);
+			newWord.transform.localPosition = new Vector3(i % 2 != 0 ? Constants.HEX_GRID_MANAGER_WORDS_HORIZONTAL_OFFSET : -Constants.HEX_GRID_MANAGER_WORDS_HORIZONTAL_OFFSET, wordVOffset - ((i / 2) * Constants.HEX_GRID_MANAGER_WORDS_HEIGHT), 0);
 			newWord.transform.localScale = Vector3.one;
 			
 			m_HexWords[i] = newWord.AddComponent<HexWord>();
@@ -288,8 +288,8 @@ public class HexGridManager : MonoBehaviour, ClickListener {
 		
 		// Adjacent hex columns overlap by a quarter of a hex width, so each column after the first
 		// adds 0.75 of 16.38. For 5 columns: (1 + 4 * 0.75) * 16.38 = 65.52.
-		float gridWidthMax = (1 + (levelInformation.m_Columns.Length - 1) * .75f) * 16.38f; // fat hex size * number of columns
-		float gridHeightMax = maxColumnHeight * 14.18f; // skinny hex size * height of tallest column
+		float gridWidthMax = (1 + (levelInformation.m_Columns.Length - 1) * Constants.HEX_GRID_MANAGER_HEX_WIDTH_ADDITION) * Constants.HEX_GRID_MANAGER_HEX_GRAPHIC_WIDTH; // fat hex size * number of columns
+		float gridHeightMax = maxColumnHeight * Constants.HEX_GRID_MANAGER_HEX_GRAPHIC_HEIGHT; // skinny hex size * height of tallest column
 		
 		float gridWidthLimit = m_MenuManager.WorldSpaceScreenSize.x * .95f;
 		float gridHeightLimit = m_MenuManager.WorldSpaceScreenSize.y * (.9f - wordTextDensity) * .95f;
@@ -305,7 +305,7 @@ public class HexGridManager : MonoBehaviour, ClickListener {
 		// would overrun or leave null slots in the array.
 		m_HexControllers = new HexController[totalOpenCells];
 		
-		float hOffset = -(gridWidthMax - 16.38f) / 2;
+		float hOffset = -(gridWidthMax - Constants.HEX_GRID_MANAGER_HEX_GRAPHIC_WIDTH) / 2;
 		float vOffset = 0;
 		
 		int hexID = 0;
@@ -314,7 +314,7 @@ public class HexGridManager : MonoBehaviour, ClickListener {
 		{
 			// Each column is centred vertically on its own length, so columns of different heights
 			// line up about the middle.
-			vOffset = ((levelInformation.m_Columns[column].m_Cells.Length - 1) * 14.18f) / 2;
+			vOffset = ((levelInformation.m_Columns[column].m_Cells.Length - 1) * Constants.HEX_GRID_MANAGER_HEX_GRAPHIC_HEIGHT) / 2;
 			
 			for(int cell = 0; cell < levelInformation.m_Columns[column].m_Cells.Length; cell ++)
 			{
@@ -323,12 +323,12 @@ public class HexGridManager : MonoBehaviour, ClickListener {
 					continue;
 				}
 				
-				GameObject newHex = new GameObject("Hex_" + hexID);
+				GameObject newHex = new GameObject(Constants.HEX_GRID_MANAGER_HEX_OBJECT_NAME + hexID);
 				newHex.transform.parent = m_GridObject.transform;
 				
 				// 12.285 is 0.75 of the 16.38 hex width, which matches the overlap used in
 				// gridWidthMax.
-				newHex.transform.localPosition = new Vector3(hOffset + (12.285f * column), vOffset - (14.18f * cell), 0);
+				newHex.transform.localPosition = new Vector3(hOffset + (12.285f * column), vOffset - (Constants.HEX_GRID_MANAGER_HEX_GRAPHIC_HEIGHT * cell), 0);
 				newHex.transform.localScale = Vector3.one;
 				
 				m_HexControllers[hexID] = newHex.AddComponent<HexController>();
@@ -340,7 +340,7 @@ public class HexGridManager : MonoBehaviour, ClickListener {
 				m_HexControllers[hexID].HexTextFont = levelInformation.m_MainFont;
 				m_HexControllers[hexID].CellInformation = levelInformation.m_Columns[column].m_Cells[cell];
 
-				if(levelInformation.m_Columns[column].m_Cells[cell].m_CellText != "!")
+				if(levelInformation.m_Columns[column].m_Cells[cell].m_CellText != Constants.HEX_CONTROLLER_UNSELECTABLE_TEXT)
 				{
 					m_HexControllers[hexID].BorderLayer = -1;
 				}
@@ -382,12 +382,12 @@ public class HexGridManager : MonoBehaviour, ClickListener {
 					{
 						// The ±0.2 tolerance treats cells with nearly equal x as the same column,
 						// despite float error in the positions.
-						if(m_HexControllers[cellB].transform.localPosition.x > m_HexControllers[cellA].transform.localPosition.x + .2f)
+						if(m_HexControllers[cellB].transform.localPosition.x > m_HexControllers[cellA].transform.localPosition.x + Constants.HEX_GRID_MANAGER_HEX_GRAPHIC_HORIZONTAL_VARIANCE_ALLOWANCE)
 						{
 							m_HexControllers[cellA].AddAdjacentHex(m_HexControllers[cellB], BorderDirections.TopRight);
 						}
 						
-						else if(m_HexControllers[cellB].transform.localPosition.x < m_HexControllers[cellA].transform.localPosition.x - .2f)
+						else if(m_HexControllers[cellB].transform.localPosition.x < m_HexControllers[cellA].transform.localPosition.x - Constants.HEX_GRID_MANAGER_HEX_GRAPHIC_HORIZONTAL_VARIANCE_ALLOWANCE)
 						{
 							m_HexControllers[cellA].AddAdjacentHex(m_HexControllers[cellB], BorderDirections.TopLeft);
 						}
@@ -400,12 +400,12 @@ public class HexGridManager : MonoBehaviour, ClickListener {
 					
 					else
 					{
-						if(m_HexControllers[cellB].transform.localPosition.x > m_HexControllers[cellA].transform.localPosition.x + .2f)
+						if(m_HexControllers[cellB].transform.localPosition.x > m_HexControllers[cellA].transform.localPosition.x + Constants.HEX_GRID_MANAGER_HEX_GRAPHIC_HORIZONTAL_VARIANCE_ALLOWANCE)
 						{
 							m_HexControllers[cellA].AddAdjacentHex(m_HexControllers[cellB], BorderDirections.BottomRight);
 						}
 						
-						else if(m_HexControllers[cellB].transform.localPosition.x < m_HexControllers[cellA].transform.localPosition.x - .2f)
+						else if(m_HexControllers[cellB].transform.localPosition.x < m_HexControllers[cellA].transform.localPosition.x - Constants.HEX_GRID_MANAGER_HEX_GRAPHIC_HORIZONTAL_VARIANCE_ALLOWANCE)
 						{
 							m_HexControllers[cellA].AddAdjacentHex(m_HexControllers[cellB], BorderDirections.BottomLeft);
 						}
@@ -437,10 +437,10 @@ public class HexGridManager : MonoBehaviour, ClickListener {
 			}
 		}
 		
-		levelNameContainer.transform.localScale = new Vector3(0.08f, 0.08f, 0.08f);
+		levelNameContainer.transform.localScale = new Vector3(Constants.HEX_GRID_MANAGER_LEVEL_NAME_SCALE, Constants.HEX_GRID_MANAGER_LEVEL_NAME_SCALE, Constants.HEX_GRID_MANAGER_LEVEL_NAME_SCALE);
 		levelNameContainer.transform.localPosition = new Vector3(0, Mathf.Lerp(m_MenuManager.WorldSpaceScreenSize.y / -2, m_MenuManager.WorldSpaceScreenSize.y / 2, .95f), 0);
 		
-		GameObject newLevelName = new GameObject("Name_Text");
+		GameObject newLevelName = new GameObject(Constants.HEX_GRID_MANAGER_LEVEL_NAME_TEXT_OBJECT_NAME);
 		newLevelName.transform.parent = levelNameContainer.transform;
 		newLevelName.transform.localPosition = Vector3.zero;
 		newLevelName.transform.localScale = Vector3.one;
@@ -448,8 +448,8 @@ public class HexGridManager : MonoBehaviour, ClickListener {
 		
 		m_LevelName.anchor = TextAnchor.MiddleCenter;
 		m_LevelName.alignment = TextAlignment.Center;
-		m_LevelName.fontSize = 60;
-		m_LevelName.lineSpacing = .8f;
+		m_LevelName.fontSize = Constants.HEX_GRID_MANAGER_LEVEL_NAME_TEXT_RENDERER_FONT_SIZE;
+		m_LevelName.lineSpacing = Constants.HEX_GRID_MANAGER_LEVEL_NAME_TEXT_RENDERER_LINE_SPACING;
 		m_LevelName.font = levelInformation.m_TitleFont;
 		m_LevelName.GetComponent<UnityEngine.Renderer>().sharedMaterial = levelInformation.m_TitleFont.material;
 		m_LevelName.color = m_LevelComplete ? levelInformation.m_CompleteLevelNameColour : levelInformation.m_IncompleteLevelNameColour;
@@ -509,7 +509,7 @@ public class HexGridManager : MonoBehaviour, ClickListener {
 			newPinchTutorialText.font = m_SemiBoldFont;
 			newPinchTutorialText.GetComponent<UnityEngine.Renderer>().sharedMaterial = m_SemiBoldFont.material;
 			newPinchTutorialText.color = Color.white;
-			newPinchTutorialText.text = "Use two fingers to\nzoom or pan";
+			newPinchTutorialText.text = Constants.MENU_MANAGER_PINCH_TUTORIAL_TEXT;
 		}
 
 		m_Transition = levelInformation.m_Transition;
@@ -1376,12 +1376,12 @@ public class HexGridManager : MonoBehaviour, ClickListener {
 		// the adjacency build.
 		if(closestLegalHexController.transform.localPosition.y > m_MainSelectionHexController.transform.localPosition.y)
 		{
-			if(closestLegalHexController.transform.localPosition.x > m_MainSelectionHexController.transform.localPosition.x + .2f)
+			if(closestLegalHexController.transform.localPosition.x > m_MainSelectionHexController.transform.localPosition.x + Constants.HEX_GRID_MANAGER_HEX_GRAPHIC_HORIZONTAL_VARIANCE_ALLOWANCE)
 			{
 				directionToUse = BorderDirections.TopRight;
 			}
 			
-			else if(closestLegalHexController.transform.localPosition.x < m_MainSelectionHexController.transform.localPosition.x - .2f)
+			else if(closestLegalHexController.transform.localPosition.x < m_MainSelectionHexController.transform.localPosition.x - Constants.HEX_GRID_MANAGER_HEX_GRAPHIC_HORIZONTAL_VARIANCE_ALLOWANCE)
 			{
 				directionToUse = BorderDirections.TopLeft;
 			}
@@ -1394,12 +1394,12 @@ public class HexGridManager : MonoBehaviour, ClickListener {
 		
 		else
 		{
-			if(closestLegalHexController.transform.localPosition.x > m_MainSelectionHexController.transform.localPosition.x + .2f)
+			if(closestLegalHexController.transform.localPosition.x > m_MainSelectionHexController.transform.localPosition.x + Constants.HEX_GRID_MANAGER_HEX_GRAPHIC_HORIZONTAL_VARIANCE_ALLOWANCE)
 			{
 				directionToUse = BorderDirections.BottomRight;
 			}
 			
-			else if(closestLegalHexController.transform.localPosition.x < m_MainSelectionHexController.transform.localPosition.x - .2f)
+			else if(closestLegalHexController.transform.localPosition.x < m_MainSelectionHexController.transform.localPosition.x - Constants.HEX_GRID_MANAGER_HEX_GRAPHIC_HORIZONTAL_VARIANCE_ALLOWANCE)
 			{
 				directionToUse = BorderDirections.BottomLeft;
 			}

@@ -18,13 +18,13 @@ public class HexWord : MonoBehaviour
     /// </summary>
     private void Awake()
     {
-        GameObject ChildObject = new GameObject(this.name + "_child");
+        GameObject ChildObject = new GameObject(this.name + Constants.HEX_WORD_TEXT_RENDERER_NAME);
         ChildObject.transform.parent = this.transform;
         ChildObject.transform.localPosition = new Vector3(0.0f, 0.0f, 0.0f);
         ChildObject.transform.localScale = new Vector3(1.0f, 1.0f, 1.0f);
         m_TextMesh = ChildObject.AddComponent<TextMesh>();
         m_TextRenderer = m_TextMesh.GetComponent<Renderer>();
-        m_TextMesh.fontSize = 50;
+        m_TextMesh.fontSize = Constants.HEX_WORD_TEXT_RENDERER_FONT_SIZE;
         m_TextMesh.anchor = TextAnchor.MiddleCenter;
         m_TextMesh.alignment = TextAlignment.Center;
         // Faint white until word information is assigned, which replaces the colour.

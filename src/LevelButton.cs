@@ -51,20 +51,20 @@ public class LevelButton : MonoBehaviour, ClickListener
         InputManager.GetInstance().AddButton(this);
         m_HexGridManager = aHexGridManager;
         // Load all the important assets.
-        m_NormalSprite = Resources.Load<Sprite>("TEXTURES/BUTTONS/UNPRESSED/LEVEL");
-        m_PressedSprite = Resources.Load<Sprite>("TEXTURES/BUTTONS/PRESSED/LEVEL");
-        m_LevelInformation = Resources.Load<LevelInformation>("LEVELS/" + aLevelName);
+        m_NormalSprite = Resources.Load<Sprite>(Constants.MENU_MANAGER_UNPRESSED_BUTTON_LOCATION + Constants.MENU_MANAGER_LEVEL_BUTTON_NAME);
+        m_PressedSprite = Resources.Load<Sprite>(Constants.MENU_MANAGER_PRESSED_BUTTON_LOCATION + Constants.MENU_MANAGER_LEVEL_BUTTON_NAME);
+        m_LevelInformation = Resources.Load<LevelInformation>(Constants.MENU_MANAGER_LEVELS_LOCATION + aLevelName);
         // Check if the level is complete.
         m_LevelComplete = (SaveManager.GetInstance().GetLevelProgress(m_LevelInformation.m_LevelNumber) & Constants.SAVE_MANAGER_LEVEL_BITS[15]) > 0;
         if (m_LevelComplete)
         {
-            m_ThumbnailSprite = Resources.Load<Sprite>("TEXTURES/LEVEL_COMPLETE/" + m_LevelInformation.m_LevelNumber);
+            m_ThumbnailSprite = Resources.Load<Sprite>(Constants.MENU_MANAGER_LEVEL_COMPLETE_LOCATION + m_LevelInformation.m_LevelNumber);
         }
         else
         {
             // Incomplete thumbnails are looked up by level number plus one, completed ones by the
             // level number itself.
-            m_ThumbnailSprite = Resources.Load<Sprite>("TEXTURES/LEVEL_INCOMPLETE/" + (m_LevelInformation.m_LevelNumber + 1));
+            m_ThumbnailSprite = Resources.Load<Sprite>(Constants.MENU_MANAGER_LEVEL_INCOMPLETE_LOCATION + (m_LevelInformation.m_LevelNumber + 1));
         }
         this.transform.parent = ParentScreen.transform;
         m_SpriteRenderer = this.gameObject.AddComponent<SpriteRenderer>();
@@ -105,7 +105,7 @@ public class LevelButton : MonoBehaviour, ClickListener
         // Now the thumbnail.
         GameObject ThumbnailObject = new GameObject();
         ThumbnailObject.transform.parent = ParentScreen.transform;
-        ThumbnailObject.transform.name = this.transform.name + "_Thumbnail";
+        ThumbnailObject.transform.name = this.transform.name + Constants.LEVEL_BUTTON_THUMBNAIL_TEXT;
         m_ThumbnailSpriteRenderer = ThumbnailObject.AddComponent<SpriteRenderer>();
         m_ThumbnailSpriteRenderer.sprite = m_ThumbnailSprite;
         // Placed one unit nearer the camera so the thumbnail draws over the button.
@@ -119,20 +119,20 @@ public class LevelButton : MonoBehaviour, ClickListener
         {
             // Thumbnails are 90% of the button's screen share, leaving a border of the button
             // visible.
-            ThumbnailObject.transform.localScale = new Vector3(aMenuManager.WorldSpaceScreenSize.x / m_ThumbnailSpriteRenderer.bounds.size.x * ScreenScalePercentageX * 0.9f,
-                                                    aMenuManager.WorldSpaceScreenSize.y / m_ThumbnailSpriteRenderer.bounds.size.y * ScreenScalePercentageY * 0.9f,
+            ThumbnailObject.transform.localScale = new Vector3(aMenuManager.WorldSpaceScreenSize.x / m_ThumbnailSpriteRenderer.bounds.size.x * ScreenScalePercentageX * Constants.LEVEL_BUTTON_THUMBNAIL_SIZE,
+                                                    aMenuManager.WorldSpaceScreenSize.y / m_ThumbnailSpriteRenderer.bounds.size.y * ScreenScalePercentageY * Constants.LEVEL_BUTTON_THUMBNAIL_SIZE,
                                                     1.0f);
         }
         else if (ScreenScalePercentageX != 0.0f)
         {
-            ThumbnailObject.transform.localScale = new Vector3(aMenuManager.WorldSpaceScreenSize.x / m_ThumbnailSpriteRenderer.bounds.size.x * ScreenScalePercentageX * 0.9f,
-                                                    aMenuManager.WorldSpaceScreenSize.x / m_ThumbnailSpriteRenderer.bounds.size.x * ScreenScalePercentageX * 0.9f,
+            ThumbnailObject.transform.localScale = new Vector3(aMenuManager.WorldSpaceScreenSize.x / m_ThumbnailSpriteRenderer.bounds.size.x * ScreenScalePercentageX * Constants.LEVEL_BUTTON_THUMBNAIL_SIZE,
+                                                    aMenuManager.WorldSpaceScreenSize.x / m_ThumbnailSpriteRenderer.bounds.size.x * ScreenScalePercentageX * Constants.LEVEL_BUTTON_THUMBNAIL_SIZE,
                                                     1.0f);
         }
         else if (ScreenScalePercentageY != 0.0f)
         {
-            ThumbnailObject.transform.localScale = new Vector3(aMenuManager.WorldSpaceScreenSize.y / m_ThumbnailSpriteRenderer.bounds.size.y * ScreenScalePercentageY * 0.9f,
-                                                    aMenuManager.WorldSpaceScreenSize.y / m_ThumbnailSpriteRenderer.bounds.size.y * ScreenScalePercentageY * 0.9f,
+            ThumbnailObject.transform.localScale = new Vector3(aMenuManager.WorldSpaceScreenSize.y / m_ThumbnailSpriteRenderer.bounds.size.y * ScreenScalePercentageY * Constants.LEVEL_BUTTON_THUMBNAIL_SIZE,
+                                                    aMenuManager.WorldSpaceScreenSize.y / m_ThumbnailSpriteRenderer.bounds.size.y * ScreenScalePercentageY * Constants.LEVEL_BUTTON_THUMBNAIL_SIZE,
                                                     1.0f);
         }
 

@@ -56,7 +56,7 @@ public class MenuManager : MonoBehaviour
         // Registers before the first menu loads, so swipes and the back button can reach this
         // manager.
         InputManager.GetInstance().SetMenuManager(this);
-        LoadMenu("MainMenu", MenuSide.First);
+        LoadMenu(Constants.MENU_MANAGER_MAIN_MENU_NAME, MenuSide.First);
     }
 
     // Update is called once per frame
@@ -106,24 +106,24 @@ public class MenuManager : MonoBehaviour
 
         // WorldLeft and WorldRight move the saved world index and save it before resolving to that
         // world's menu. No bounds are checked here.
-        if (aMenuName == "WorldLeft")
+        if (aMenuName == Constants.MENU_MANAGER_WORLD_LEFT_ACTIVATOR_NAME)
         {
             SaveManager.GetInstance().CurrentWorld -= 1;
             SaveManager.GetInstance().Save();
 
-            aMenuName = "World";
+            aMenuName = Constants.MENU_MANAGER_WORLD_ACTIVATOR_NAME;
         }
-        else if (aMenuName == "WorldRight")
+        else if (aMenuName == Constants.MENU_MANAGER_WORLD_RIGHT_ACTIVATOR_NAME)
         {
             SaveManager.GetInstance().CurrentWorld += 1;
             SaveManager.GetInstance().Save();
 
-            aMenuName = "World";
+            aMenuName = Constants.MENU_MANAGER_WORLD_ACTIVATOR_NAME;
         }
 
-        if (aMenuName == "World")
+        if (aMenuName == Constants.MENU_MANAGER_WORLD_ACTIVATOR_NAME)
         {
-            aMenuName = "WORLDS/" + SaveManager.GetInstance().CurrentWorld;
+            aMenuName = Constants.MENU_MANAGER_WORLD_LOCATION + SaveManager.GetInstance().CurrentWorld;
         }
 
         // A directional load replaces the current screen. First only creates the initial screen,
@@ -206,12 +206,12 @@ public class MenuManager : MonoBehaviour
 
             m_ActiveMenu = m_CurrentBlurMenu;
 
-            aMenuName = "BLURRED/" + aMenuName;
+            aMenuName = Constants.MENU_MANAGER_BLUR_LOCATION + aMenuName;
         }
 
         // There is no null check. The asset path must exist under Resources/MENUS, or BLURRED for
         // an overlay.
-        MenuInformation t_MenuInformation = Resources.Load("MENUS/" + aMenuName) as MenuInformation;
+        MenuInformation t_MenuInformation = Resources.Load(Constants.MENU_MANAGER_MENU_LOCATION + aMenuName) as MenuInformation;
         m_ActiveMenu.name = t_MenuInformation.name;
 
         // An overlay keeps the swipe targets of the screen beneath it.
@@ -382,7 +382,7 @@ public class MenuManager : MonoBehaviour
 
             // Add sprite renderer and setup size / colour
             SpriteRenderer t_SpriteRenderer = t_Image.AddComponent<SpriteRenderer>();
-            t_SpriteRenderer.sprite = Resources.Load<Sprite>("TEXTURES/MENU_ASSETS/" + t_MenuInformation.m_MenuInformationImage[i].m_ImageName);
+            t_SpriteRenderer.sprite = Resources.Load<Sprite>(Constants.MENU_MANAGER_MENU_ASSETS_LOCATION + t_MenuInformation.m_MenuInformationImage[i].m_ImageName);
 
             // Set position and rotation
             t_Image.transform.localPosition = new Vector3(WorldSpaceScreenSize.x * -0.5f + WorldSpaceScreenSize.x * t_MenuInformation.m_MenuInformationImage[i].m_Position.x,
@@ -473,7 +473,7 @@ public class MenuManager : MonoBehaviour
                                                            t_MenuInformation.m_MenuInformationText[i].m_Position.z + t_MenuInformation.m_MenuInformationText[i].m_AdditionalOffset.z);
             t_Text.transform.localEulerAngles = t_MenuInformation.m_MenuInformationText[i].m_Rotation;
             // The small scale together with a larger fontSize keeps TextMesh glyphs sharp.
-            t_Text.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
+            t_Text.transform.localScale = new Vector3(Constants.MENU_MANAGER_TEXT_SCALE, Constants.MENU_MANAGER_TEXT_SCALE, Constants.MENU_MANAGER_TEXT_SCALE);
 
             // Add text mesh and configure
             TextMesh t_TextMesh = t_Text.AddComponent<TextMesh>();
@@ -508,7 +508,7 @@ public class MenuManager : MonoBehaviour
     {
         foreach (Transform t_Child in aMenuToDestroy.transform)
         {
-            t_Child.SendMessage("DisableButtons", SendMessageOptions.DontRequireReceiver);
+            t_Child.SendMessage(Constants.MENU_MANAGER_DISABLE_MESSAGE, SendMessageOptions.DontRequireReceiver);
         }
     }
 
@@ -534,7 +534,7 @@ public class MenuManager : MonoBehaviour
     // Called from Buttons
     public void OpenWebsite()
     {
-        Application.OpenURL("https://www.studio.example");
+        Application.OpenURL(Constants.MENU_MANAGER_ABOUT_WEBSITE_TEXT);
     }
 
     public void OpenKoFi()
@@ -624,7 +624,7 @@ public class MenuManager : MonoBehaviour
 
     public void ScreenGame()
     {
-        LoadMenu("Game", MenuSide.Bottom);
+        LoadMenu(Constants.MENU_MANAGER_GAME_MENU_NAME, MenuSide.Bottom);
         // The grid is reparented after the game screen exists, so it slides in with it and is
         // destroyed with it.
         m_HexGridManager.transform.parent = m_ActiveMenu.transform;

@@ -99,15 +99,15 @@ public class MenuToggle : MonoBehaviour, ClickListener
         if (m_CurrentState == true)
         {
             // On
-            m_NormalSprite = Resources.Load<Sprite>("TEXTURES/BUTTONS/UNPRESSED/" + m_OnName);
-            m_PressedSprite = Resources.Load<Sprite>("TEXTURES/BUTTONS/PRESSED/" + m_OnName);
+            m_NormalSprite = Resources.Load<Sprite>(Constants.MENU_MANAGER_UNPRESSED_BUTTON_LOCATION + m_OnName);
+            m_PressedSprite = Resources.Load<Sprite>(Constants.MENU_MANAGER_PRESSED_BUTTON_LOCATION + m_OnName);
             m_SpriteRenderer.sprite = m_NormalSprite;
         }
         else
         {
             // Off
-            m_NormalSprite = Resources.Load<Sprite>("TEXTURES/BUTTONS/UNPRESSED/" + m_OffName);
-            m_PressedSprite = Resources.Load<Sprite>("TEXTURES/BUTTONS/PRESSED/" + m_OffName);
+            m_NormalSprite = Resources.Load<Sprite>(Constants.MENU_MANAGER_UNPRESSED_BUTTON_LOCATION + m_OffName);
+            m_PressedSprite = Resources.Load<Sprite>(Constants.MENU_MANAGER_PRESSED_BUTTON_LOCATION + m_OffName);
             m_SpriteRenderer.sprite = m_NormalSprite;
         }
 
