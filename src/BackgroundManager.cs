@@ -53,7 +53,7 @@ public class BackgroundManager : MonoBehaviour
                 m_Transitioning = false;
             }
 
-            m_BackgroundMaterial.SetColor(Constants.BACKGROUND_SHADER_BORDER_STATE, Color.Lerp(m_StartingColour, m_WorldCompleteColour, m_TransitionProgress));
+            m_BackgroundMaterial.SetColor(Constants.BACKGROUND_SHADER_BACKGROUND_COLOUR, Color.Lerp(m_StartingColour, m_WorldCompleteColour, m_TransitionProgress));
         }
 	}
 

@@ -75,10 +75,9 @@ public static class Constants
     public const string BACKGROUND_SHADER_NAME = "Unlit/BackgroundShader";
     public const string BACKGROUND_SHADER_SCREEN_WIDTH = "_ScreenWidth";
     /// <summary>
-    /// This is the same property name as the hex shader's background colour. Only the constant's
-    /// name differs.
+    /// This is the same property name as the hex shader's background colour.
     /// </summary>
-    public const string BACKGROUND_SHADER_BORDER_STATE = "_BackColour";
+    public const string BACKGROUND_SHADER_BACKGROUND_COLOUR = "_BackColour";
 
     public const string FIXED_TEXT_SHADER_NAME = "GUI/FixedTextShader";
 

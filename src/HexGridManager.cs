@@ -70,8 +70,8 @@ public class HexGridManager : MonoBehaviour, ClickListener {
 			{
 				bool wordPlaced = false;
 
-				// Each frame, brute force tries to place exactly one word, m_BruteForceOccasions
-				// per word at most: a random start cell and a random one of the six directions.
+				// Each frame, brute force tries to place exactly one word, m_BruteForceChancesPerWord
+				// times at most: a random start cell and a random one of the six directions.
 				for(int bruteForceAttempt = 0; bruteForceAttempt < m_BruteForceChancesPerWord; bruteForceAttempt ++)
 				{
 					HexController randomStartHex =  m_HexControllers[UnityEngine.Random.Range(0, m_HexControllers.Length)];
@@ -1167,13 +1167,13 @@ public class HexGridManager : MonoBehaviour, ClickListener {
 
 						int hexListModifier = 0;
 
-						HexController[] allHexListWithThisVOffset = new HexController[amountToSkip];
+						HexController[] allHexListWithThisDistance = new HexController[amountToSkip];
 
 						for(int k = 0; k < m_HexControllers.Length; k ++)
 						{
 							if(Vector3.Distance(m_HexControllers[k].transform.position, m_GridObject.transform.position) == currentDistance)
 							{
-								allHexListWithThisVOffset[hexListModifier] = m_HexControllers[k];
+								allHexListWithThisDistance[hexListModifier] = m_HexControllers[k];
 
 								hexListModifier ++;
 
@@ -1184,11 +1184,11 @@ public class HexGridManager : MonoBehaviour, ClickListener {
 							}
 						}
 
-						allHexListWithThisVOffset = RandomizeListOfHexControllers(allHexListWithThisVOffset);
+						allHexListWithThisDistance = RandomizeListOfHexControllers(allHexListWithThisDistance);
 
-						for(int k = 0; k < allHexListWithThisVOffset.Length; k ++)
+						for(int k = 0; k < allHexListWithThisDistance.Length; k ++)
 						{
-							m_LevelCompleteList[j] = allHexListWithThisVOffset[k];
+							m_LevelCompleteList[j] = allHexListWithThisDistance[k];
 							j ++;
 						}
 
@@ -1231,13 +1231,13 @@ public class HexGridManager : MonoBehaviour, ClickListener {
 						
 						int hexListModifier = 0;
 						
-						HexController[] allHexListWithThisVOffset = new HexController[amountToSkip];
+						HexController[] allHexListWithThisDistance = new HexController[amountToSkip];
 						
 						for(int k = 0; k < m_HexControllers.Length; k ++)
 						{
 							if(Vector3.Distance(m_HexControllers[k].transform.position, m_GridObject.transform.position) == currentDistance)
 							{
-								allHexListWithThisVOffset[hexListModifier] = m_HexControllers[k];
+								allHexListWithThisDistance[hexListModifier] = m_HexControllers[k];
 								
 								hexListModifier ++;
 								
@@ -1248,11 +1248,11 @@ public class HexGridManager : MonoBehaviour, ClickListener {
 							}
 						}
 						
-						allHexListWithThisVOffset = RandomizeListOfHexControllers(allHexListWithThisVOffset);
+						allHexListWithThisDistance = RandomizeListOfHexControllers(allHexListWithThisDistance);
 						
-						for(int k = 0; k < allHexListWithThisVOffset.Length; k ++)
+						for(int k = 0; k < allHexListWithThisDistance.Length; k ++)
 						{
-							m_LevelCompleteList[j] = allHexListWithThisVOffset[k];
+							m_LevelCompleteList[j] = allHexListWithThisDistance[k];
 							j ++;
 						}
 						

@@ -118,7 +118,7 @@ public class InputManager : MonoBehaviour
                     m_SecondFingerID == Input.touches[1].fingerId)
                 {
                     Vector3 LastWorldPanPosition = m_BlurManager.CurrentCamera.ScreenToWorldPoint(new Vector3(m_LastAveragePosition.x, m_LastAveragePosition.y));
-                    Vector3 NewWordPanPosition = m_BlurManager.CurrentCamera.ScreenToWorldPoint(new Vector3(NewAveragePosition.x, NewAveragePosition.y));
+                    Vector3 NewWorldPanPosition = m_BlurManager.CurrentCamera.ScreenToWorldPoint(new Vector3(NewAveragePosition.x, NewAveragePosition.y));
 
                     Vector3 LastWorldFinger1Position = m_BlurManager.CurrentCamera.ScreenToWorldPoint(new Vector3(m_FirstTouchLastLocation.x, m_FirstTouchLastLocation.y));
                     Vector3 LastWorldFinger2Position = m_BlurManager.CurrentCamera.ScreenToWorldPoint(new Vector3(m_SecondTouchLastLocation.x, m_SecondTouchLastLocation.y));
@@ -137,7 +137,7 @@ public class InputManager : MonoBehaviour
 
                     // Moves the camera by the world-space shift of the finger midpoint so the
                     // content stays under the fingers.
-                    m_CameraManager.LocalPosition += (LastWorldPanPosition - NewWordPanPosition);
+                    m_CameraManager.LocalPosition += (LastWorldPanPosition - NewWorldPanPosition);
                 }
             }
 

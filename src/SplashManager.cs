@@ -37,19 +37,19 @@ public class SplashManager : MonoBehaviour
 
 		// The bottom-left screen corner in world units; with the camera centred, its absolute
 		// value is the half-size of the view.
-		Vector3 Scene = Camera.main.ScreenToWorldPoint(new Vector3(0,0,0));
+		Vector3 BottomLeftScreen = Camera.main.ScreenToWorldPoint(new Vector3(0,0,0));
 		Vector3 PictureSpriteBounds = m_SpriteRenderer.bounds.extents;
 
 		
 		transform.localPosition = new Vector3(0,0,5);
 		
 		// Scaling by view half-size over sprite extents makes the background fill the screen.
-		transform.localScale = new Vector3(Mathf.Abs(Scene.x/PictureSpriteBounds.x), Mathf.Abs(Scene.y/PictureSpriteBounds.y), 1);
+		transform.localScale = new Vector3(Mathf.Abs(BottomLeftScreen.x/PictureSpriteBounds.x), Mathf.Abs(BottomLeftScreen.y/PictureSpriteBounds.y), 1);
 
 
-		Vector3 BackgroundScene = Camera.main.ScreenToWorldPoint(Vector3.zero);
+		Vector3 LogoBottomLeftScreen = Camera.main.ScreenToWorldPoint(Vector3.zero);
 
-		Vector2 ScreenScene = new Vector2(Mathf.Abs(BackgroundScene.x) * 2, Mathf.Abs(BackgroundScene.y) * 2);
+		Vector2 ScreenSize = new Vector2(Mathf.Abs(LogoBottomLeftScreen.x) * 2, Mathf.Abs(LogoBottomLeftScreen.y) * 2);
 
 		GameObject NewObject = new GameObject();
 
@@ -61,9 +61,9 @@ public class SplashManager : MonoBehaviour
 
 		// The two terms cancel, so the logo sits at the centre and at depth 4, in front of the
 		// background at 5.
-		NewObject.transform.localPosition = new Vector3(ScreenScene.x * -.5f + ScreenScene.x * .5f,ScreenScene.y * -.5f + ScreenScene.y * .5f,4);
+		NewObject.transform.localPosition = new Vector3(ScreenSize.x * -.5f + ScreenSize.x * .5f,ScreenSize.y * -.5f + ScreenSize.y * .5f,4);
 		// Both axes use width, so the logo keeps its aspect and takes up 80% of the screen width.
-		NewObject.transform.localScale = new Vector3(ScreenScene.x / m_LogoSpriteRenderer.bounds.size.x * .8f, ScreenScene.x / m_LogoSpriteRenderer.bounds.size.x * .8f, 1);
+		NewObject.transform.localScale = new Vector3(ScreenSize.x / m_LogoSpriteRenderer.bounds.size.x * .8f, ScreenSize.x / m_LogoSpriteRenderer.bounds.size.x * .8f, 1);
 	}
 
 	// Update is called once per frame
