@@ -368,11 +368,8 @@ public class HexController : MonoBehaviour
         //Set if the cell is selectable or not
         m_Selectable = m_CellInformation.m_CellText == Constants.HEX_CONTROLLER_UNSELECTABLE_TEXT ? false : true;
 
-        //Get the text meshes colour
-        Color TextColour = m_TextMesh.color;
-
         //Check if the text shouldn't show
-        if (TextColour.a > 0.5f)
+        if (m_TextMesh.color.a > 0.5f)
         {
             //Show the text mesh gameobject first
             m_TextMesh.gameObject.SetActive(true);

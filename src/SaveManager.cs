@@ -232,8 +232,7 @@ public class SaveManager
 
 	public ushort TwoBytesToUShort(byte ByteOne, byte ByteTwo)
 	{
-		ushort NewUShort = (ushort)((ByteOne<<8)|ByteTwo);
-		return NewUShort;
+		return (ushort)((ByteOne<<8)|ByteTwo);
 	}
 
 	public byte[] UIntToFourBytes(uint UIntToConvert)
@@ -248,7 +247,6 @@ public class SaveManager
 
 	public uint FourBytesToUInt(byte ByteOne, byte ByteTwo, byte ByteThree, byte ByteFour)
 	{
-		uint NewUInt = (uint)((ByteOne<<24)|(ByteTwo<<16)|(ByteThree<<8)|ByteFour);
-		return NewUInt;
+		return (uint)((ByteOne<<24)|(ByteTwo<<16)|(ByteThree<<8)|ByteFour);
 	}
 }
